@@ -62,11 +62,11 @@ public class GameScript : MonoBehaviour
 	{
 		// The fish index is depth in tens minus one, so 95 gives 10 - 1 = 9 and 10 gives 0; fishes
 		// and fishSounds need an entry for each reachable index.
-		GameObject.Find("Fish").GetComponent<Image>().sprite = fishes[(int)System.Math.Round(depth / 10f, 1) - 1];
-		GameObject.Find("Fish").GetComponent<AudioSource>().clip = fishSounds[(int)System.Math.Round(depth / 10f, 1) - 1];
+		GameObject.Find("Fish").GetComponent<Image>().sprite = fishes[(int)System.Math.Round(depth / 10f) - 1];
+		GameObject.Find("Fish").GetComponent<AudioSource>().clip = fishSounds[(int)System.Math.Round(depth / 10f) - 1];
 		GameObject.Find("Fish").GetComponent<AudioSource>().Play();
 		// Index 9 is the deepest band, where the fish plays its big animation.
-		if ((int)System.Math.Round(depth / 10f, 1) - 1 == 9)
+		if ((int)System.Math.Round(depth / 10f) - 1 == 9)
 		{
 			GameObject.Find("Fish").GetComponent<Animator>().SetBool("Big", true);
 		}

@@ -165,7 +165,8 @@ public class Leak : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops rescheduling once the leak is deactivated, so it ends its flood checks at that point.
+	/// Keeps rescheduling while the leak is back in the pool, so its flood checks resume when it is
+	/// picked again.
 	/// </summary>
 	void CheckForLeaks()
 	{
@@ -179,7 +180,7 @@ public class Leak : MonoBehaviour
 			{
 				leakHandler.DrainWater();
 			}
-			Invoke("CheckForLeaks", 1f);
 		}
+		Invoke("CheckForLeaks", 1f);
 	}
 }

@@ -32,12 +32,12 @@ public class GameTests
 	static IEnumerable<Leak> Leaks => Engine.objects.Select(o => o.GetComponent<Leak>()).Where(l => l != null).ToList();
 
 	/// <summary>
-	/// Runs one frame with key typed in it; with plug, the keys of every open leak but open are held.
+	/// Runs one frame with key typed in it; with plug, the keys of the open leaks are held, but open's.
 	/// </summary>
 	static void Frame(string key, float step, bool plug, Leak open = null)
 	{
 		Input.held.Clear();
-		foreach (Leak l in Leaks.Where(l => plug && l != open && l.gameObject.activeSelf))
+		foreach (Leak l in Leaks.Where(l => plug && l.Key != open?.Key && l.gameObject.activeSelf))
 			Input.held.Add(l.SpecialKey ? l.mainKey : Input.KeyOf(l.Key[0]));
 		Engine.Frame(step, key);
 	}
@@ -86,6 +86,8 @@ public class GameTests
 		Intro();
 		Type(Word);
 		Assert.Equal("94 FT", Depth);
+		Assert.Equal("fish9", Find<Image>("Fish").sprite.name);
+		Assert.True(Find<Animator>("Fish").GetBool("Big"));
 		Type(Word);
 		Assert.Equal("fish8", Find<Image>("Fish").sprite.name);
 		Assert.False(Find<Animator>("Fish").GetBool("Big"));
@@ -132,6 +134,36 @@ public class GameTests
 		Assert.True(Leaks.Count(l => l.gameObject.activeSelf) >= open);
 		Wait(4, true);
 		Assert.True(WaterY < y);
+	}
+
+	[Fact]
+	public void ALeakPickedAgainFloods()
+	{
+		Intro();
+		// Every open leak is held until one that closed, and stayed closed past its flood check, opens again
+		// with a key of its own.
+		HashSet<Leak> opened = new HashSet<Leak>();
+		Dictionary<Leak, float> closedAt = new Dictionary<Leak, float>();
+		Leak again = null;
+		for (int i = 0; i < 20000 && again == null; i++)
+		{
+			Wait(Step, true);
+			foreach (Leak l in Leaks)
+			{
+				if (l.gameObject.activeSelf)
+				{
+					if (opened.Add(l) && closedAt.TryGetValue(l, out float t) && Engine.time - t > 1.5f && Leaks.Count(o => o.gameObject.activeSelf && o.Key == l.Key) == 1)
+						again = l;
+				}
+				else if (opened.Remove(l))
+					closedAt[l] = Engine.time;
+			}
+		}
+		float y = WaterY;
+		// It floods at least 1 a second beyond what the held one drains; a leak that opens fresh floods once,
+		// which shows at most 2 above (12 in UI units).
+		Wait(10, true, again);
+		Assert.True(WaterY > y + 24);
 	}
 
 	[Fact]
