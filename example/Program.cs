@@ -72,13 +72,14 @@ public static class Program
 		leakHandler.leaks = new List<Leak>();
 		for (int i = 0; i < 4; i++)
 		{
-			Leak leak = Add<Leak>("Leak" + i);
+			string name = "Leak" + i;
+			Leak leak = Add<Leak>(name);
 			leak.gameObject.AddComponent<AudioSource>();
 			leak.gameObject.SetActive(false);
 			leak.leakHandler = leakHandler;
-			leak.visual = Add<Image>("Hole", leak.gameObject);
-			leak.timer = Add<Image>("Timer", leak.gameObject);
-			leak.indicator = Add<Text>("Key", leak.gameObject);
+			leak.visual = Add<Image>(name + " hole", leak.gameObject);
+			leak.timer = Add<Image>(name + " timer", leak.gameObject);
+			leak.indicator = Add<Text>(name + " key", leak.gameObject);
 			leakHandler.leaks.Add(leak);
 		}
 		leakHandler.leaks[3].SpecialKey = true;

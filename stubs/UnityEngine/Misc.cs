@@ -38,7 +38,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => values[name] = value;
 		public void SetFloat(string name, float value) => values[name] = value;
 		public bool GetBool(string name) => values.TryGetValue(name, out object v) && (bool)v;
-		public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0f;
 	}
 
 	public class Camera : Behaviour
