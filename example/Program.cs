@@ -110,8 +110,12 @@ public static class Program
 				typed.Enqueue(System.Console.ReadKey(true).KeyChar);
 			// One key a frame; a terminal tells no release, so a capital letter or a space stays held until typed again.
 			string key = typed.Count > 0 ? typed.Dequeue().ToString() : "";
-			if (key != "" && (char.IsUpper(key[0]) || key == " ") && !Input.held.Remove(Input.KeyOf(key[0])))
-				Input.held.Add(Input.KeyOf(key[0]));
+			if (key != "" && (char.IsUpper(key[0]) || key == " "))
+			{
+				KeyCode held = Input.KeyOf(key[0]);
+				if (!Input.held.Remove(held))
+					Input.held.Add(held);
+			}
 			Engine.Frame(1f / 30, key);
 			if (AudioSource.started.Count > 0)
 				sounds = string.Join(", ", AudioSource.started.Select(s => s.gameObject.name));

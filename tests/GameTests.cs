@@ -37,8 +37,9 @@ public class GameTests
 	static void Frame(string key, float step, bool plug, Leak open = null)
 	{
 		Input.held.Clear();
-		foreach (Leak l in Leaks.Where(l => plug && l.Key != open?.Key && l.gameObject.activeSelf))
-			Input.held.Add(l.SpecialKey ? l.mainKey : Input.KeyOf(l.Key[0]));
+		if (plug)
+			foreach (Leak l in Leaks.Where(l => l.Key != open?.Key && l.gameObject.activeSelf))
+				Input.held.Add(l.SpecialKey ? l.mainKey : Input.KeyOf(l.Key[0]));
 		Engine.Frame(step, key);
 	}
 
