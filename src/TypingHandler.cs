@@ -158,6 +158,7 @@ public class TypingHandler : MonoBehaviour
 		// Both lists must not be empty here, or indexing throws.
 		int rnd = Random.Range(0, Sentences.Count);
 		Sentence = Sentences[rnd];
+		spareLetters.Clear();
 		foreach (char item in alphabet)
 		{
 			int count = Regex.Matches(Sentence, item.ToString()).Count;
