@@ -262,8 +262,7 @@ public class TypingHandler : MonoBehaviour
 		{
 			// A keystroke matches only when inputString holds exactly the expected single
 			// lowercase letter.
-			string keyPos = Input.inputString.ToLower();
-			if (keyPos == Letter.ToString())
+			if (Input.inputString.ToLower() == Letter.ToString())
 			{
 
 				NewLetter(false);
