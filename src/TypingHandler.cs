@@ -260,8 +260,7 @@ public class TypingHandler : MonoBehaviour
 	{
 		if (Input.anyKey && !gs.GAMEOVER)
 		{
-			// A keystroke matches only when inputString holds exactly the expected single
-			// lowercase letter.
+			// A keystroke matches when inputString, lowercased, is exactly the expected letter.
 			if (Input.inputString.ToLower() == Letter.ToString())
 			{
 
